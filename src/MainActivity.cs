@@ -15,7 +15,7 @@ using VelveDor.Models;
 using Android.Content;
 using Android.Text;
 using Android.Database;
-using Android.Telephony;
+using Android.Runtime;
 
 namespace VelveDor
 {
@@ -68,6 +68,7 @@ namespace VelveDor
                 storeActivity.PutExtra("Store", serializedStore);
                 this.StartActivity(storeActivity);
             };
+            listView.ItemLongClick += ListView_ItemLongClick;
 
             txtSearch.TextChanged += TxtSearch_TextChanged;
             #endregion

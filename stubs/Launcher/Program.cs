@@ -1,0 +1,82 @@
+// Stand-in for the phone: puts each --call NUMBER into the call log (newest last), starts the app's
+// MainLauncher activity and prints the screen; then reads commands from standard input, printing the
+// screen after each: type ID TEXT, click ID, longclick ID, tap ID N, longtap ID N, back, quit.
+using System;
+using System.Linq;
+using System.Reflection;
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using Xamarin.Essentials;
+
+var app = typeof(VelveDor.Resource).Assembly;
+var ids = typeof(VelveDor.Resource.Id).GetFields().ToDictionary(f => (int)f.GetValue(null), f => f.Name);
+for (int i = 0; i + 1 < args.Length; i += 2)
+{
+    var call = new ContentValues();
+    call.Put("number", args[i + 1]);
+    call.Put("date", i);
+    Application.Context.ContentResolver.Insert(Android.Net.Uri.Parse("content://call_log/calls"), call);
+}
+var main = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+Application.Context.StartActivity(new Intent(Application.Context, main));
+Print();
+string line;
+while (Application.Activities.Count > 0 && (line = Console.ReadLine()) != null && line != "quit")
+{
+    var words = line.Split(' ', 3);
+    var screen = Application.Activities.Last();
+    try
+    {
+        var view = words.Length > 1 ? screen.FindViewById<View>(ids.Single(p => p.Value == words[1]).Key) : null;
+        switch (words[0])
+        {
+            case "type": ((TextView)view).Text = words.ElementAtOrDefault(2); break;
+            case "click": view.PerformClick(); break;
+            case "longclick": view.PerformLongClick(); break;
+            case "tap": ((ListView)view).PerformItemClick(null, int.Parse(words[2]), 0); break;
+            case "longtap": ((ListView)view).PerformItemLongClick(null, int.Parse(words[2]), 0); break;
+            case "back": screen.Finish(); break;
+            default: Console.WriteLine("unknown command: " + line); break;
+        }
+    }
+    catch (Exception e)
+    {
+        Console.WriteLine(e.Message);
+    }
+    Print();
+}
+
+void Print()
+{
+    if (Application.Activities.Count == 0)
+        return;
+    var screen = Application.Activities.Last();
+    Console.WriteLine($"--- {screen.GetType().Name}");
+    Show(screen.FindViewById<ViewGroup>(Android.Resource.Id.Content));
+    if (AlertDialog.Showing != null)
+        Console.WriteLine("dialog: " + AlertDialog.Showing.Message);
+    Console.WriteLine("toast: " + Toast.Last);
+    Console.WriteLine("clipboard: " + Clipboard.GetTextAsync().Result);
+}
+
+void Show(View view)
+{
+    if (ids.TryGetValue(view.Id, out var name))
+        Console.Write(name + ": ");
+    if (view is ListView list)
+    {
+        Console.WriteLine();
+        for (int i = 0; list.Adapter != null && i < list.Adapter.Count; i++)
+            Console.WriteLine($"  {i}. {Text(list.Adapter.GetView(i, null, list))}");
+    }
+    else if (view is TextView text)
+        Console.WriteLine(text.Text);
+    else
+        for (int i = 0; i < ((ViewGroup)view).ChildCount; i++)
+            Show(((ViewGroup)view).GetChildAt(i));
+}
+
+string Text(View row) => row is TextView text ? text.Text.Replace("\n\r", " / ")
+    : string.Join(" / ", Enumerable.Range(0, ((ViewGroup)row).ChildCount).Select(i => Text(((ViewGroup)row).GetChildAt(i))));
