@@ -21,10 +21,7 @@ namespace Android.Views
 
         public virtual T FindViewById<T>(int id) where T : View => Id == id ? this as T : null;
 
-        public class LongClickEventArgs : EventArgs
-        {
-            public bool Handled { get; set; }
-        }
+        public class LongClickEventArgs : EventArgs { }
     }
 
     public class ViewGroup : View
