@@ -10,17 +10,8 @@ using Android.Views;
 using Android.Widget;
 using Xamarin.Essentials;
 
-var app = typeof(VelveDor.Resource).Assembly;
 var ids = typeof(VelveDor.Resource.Id).GetFields().ToDictionary(f => (int)f.GetValue(null), f => f.Name);
-for (int i = 0; i + 1 < args.Length; i += 2)
-{
-    var call = new ContentValues();
-    call.Put("number", args[i + 1]);
-    call.Put("date", i);
-    Application.Context.ContentResolver.Insert(Android.Net.Uri.Parse("content://call_log/calls"), call);
-}
-var main = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-Application.Context.StartActivity(new Intent(Application.Context, main));
+Phone.Start(args.Where((arg, i) => i % 2 == 1).ToArray());
 Print();
 string line;
 while (Application.Activities.Count > 0 && (line = Console.ReadLine()) != null && line != "quit")
@@ -69,7 +60,7 @@ void Show(View view)
     {
         Console.WriteLine();
         for (int i = 0; list.Adapter != null && i < list.Adapter.Count; i++)
-            Console.WriteLine($"  {i}. {Text(list.Adapter.GetView(i, null, list))}");
+            Console.WriteLine($"  {i}. {Phone.Text(list.Adapter.GetView(i, null, list))}");
     }
     else if (view is TextView text)
         Console.WriteLine(text.Text);
@@ -78,5 +69,26 @@ void Show(View view)
             Show(((ViewGroup)view).GetChildAt(i));
 }
 
-string Text(View row) => row is TextView text ? text.Text.Replace("\n\r", " / ")
-    : string.Join(" / ", Enumerable.Range(0, ((ViewGroup)row).ChildCount).Select(i => Text(((ViewGroup)row).GetChildAt(i))));
+/// <summary>What the phone does to start the app.</summary>
+public static class Phone
+{
+    /// <summary>Starts the MainLauncher activity with these numbers in the call log, the newest last.</summary>
+    public static void Start(params string[] calls)
+    {
+        var log = Android.Net.Uri.Parse("content://call_log/calls");
+        Application.Context.ContentResolver.Delete(log, null, null);
+        for (int i = 0; i < calls.Length; i++)
+        {
+            var call = new ContentValues();
+            call.Put("number", calls[i]);
+            call.Put("date", i);
+            Application.Context.ContentResolver.Insert(log, call);
+        }
+        var main = typeof(VelveDor.Resource).Assembly.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+        Application.Context.StartActivity(new Intent(Application.Context, main));
+    }
+
+    /// <summary>The text a view shows: a row's texts joined by " / ".</summary>
+    public static string Text(View view) => view is TextView text ? text.Text
+        : string.Join(" / ", Enumerable.Range(0, ((ViewGroup)view).ChildCount).Select(i => Text(((ViewGroup)view).GetChildAt(i))));
+}

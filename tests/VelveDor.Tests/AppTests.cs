@@ -100,7 +100,7 @@ namespace VelveDor.Tests
             Assert.IsType<StoreActivity>(shop);
             Assert.Equal(Alpha, shop.FindViewById<TextView>(Resource.Id.lblStoreName).Text);
             Assert.Equal("bakery", shop.FindViewById<TextView>(Resource.Id.lblStoreTag).Text);
-            Assert.Equal(new[] { "PC1|Ammyy: 111|Anydesk: 222|Teamviewer: 333", "PC2|Ammyy: |Anydesk: 444|Teamviewer: " },
+            Assert.Equal(new[] { "PC1 / Ammyy: 111 / Anydesk: 222 / Teamviewer: 333", "PC2 / Ammyy:  / Anydesk: 444 / Teamviewer: " },
                 Device.Rows(shop.FindViewById<ListView>(Resource.Id.lstCustomers)).OrderBy(r => r));
 
             shop.Finish();

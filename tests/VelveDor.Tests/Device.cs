@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using Android.App;
-using Android.Content;
-using Android.Views;
 using Android.Widget;
 using FirebirdSql.Data.FirebirdClient;
 using Xamarin.Essentials;
@@ -19,7 +17,6 @@ namespace VelveDor.Tests
     {
         public static readonly string ConnectionString = (string)typeof(MainActivity)
             .GetField("internetString", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(new MainActivity());
-        static readonly Android.Net.Uri calls = Android.Net.Uri.Parse("content://call_log/calls");
 
         static Device()
         {
@@ -58,18 +55,10 @@ namespace VelveDor.Tests
             Toast.Last = null;
         }
 
-        /// <summary>Starts MainActivity with these calls in the call log, the newest last.</summary>
+        /// <summary>Starts the app as the phone does, with these calls in the call log, the newest last.</summary>
         public static Activity Start(params string[] numbers)
         {
-            Application.Context.ContentResolver.Delete(calls, null, null);
-            for (int i = 0; i < numbers.Length; i++)
-            {
-                var call = new ContentValues();
-                call.Put("number", numbers[i]);
-                call.Put("date", i);
-                Application.Context.ContentResolver.Insert(calls, call);
-            }
-            Application.Context.StartActivity(new Intent(Application.Context, typeof(MainActivity)));
+            Phone.Start(numbers);
             return Screen;
         }
 
@@ -77,11 +66,8 @@ namespace VelveDor.Tests
 
         public static string Clip => Clipboard.GetTextAsync().Result;
 
-        /// <summary>Each row of the list as the screen shows it, its texts joined by "|".</summary>
+        /// <summary>Each row of the list as the screen shows it.</summary>
         public static string[] Rows(ListView list) =>
-            Enumerable.Range(0, list.Adapter.Count).Select(i => Text(list.Adapter.GetView(i, null, list))).ToArray();
-
-        static string Text(View view) => view is TextView text ? text.Text
-            : string.Join("|", Enumerable.Range(0, ((ViewGroup)view).ChildCount).Select(i => Text(((ViewGroup)view).GetChildAt(i))));
+            Enumerable.Range(0, list.Adapter.Count).Select(i => Phone.Text(list.Adapter.GetView(i, null, list))).ToArray();
     }
 }
