@@ -42,8 +42,9 @@ namespace Android.App
     public class Activity : Context
     {
         ViewGroup content;
+        LayoutInflater inflater;
         public Intent Intent { get; set; }
-        public LayoutInflater LayoutInflater => new LayoutInflater(this);
+        public LayoutInflater LayoutInflater => inflater ??= new LayoutInflater(this);
 
         protected internal virtual void OnCreate(Android.OS.Bundle savedInstanceState) { }
 
@@ -127,8 +128,9 @@ namespace Android.Content
 
         public int Delete(Android.Net.Uri uri, string where, string[] selectionArgs)
         {
-            var count = Table(uri).Count;
-            Table(uri).Clear();
+            var rows = Table(uri);
+            var count = rows.Count;
+            rows.Clear();
             return count;
         }
 
@@ -136,8 +138,9 @@ namespace Android.Content
         public ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
         {
             var rows = Table(uri).AsEnumerable();
-            if (sortOrder != null)
-                rows = rows.OrderBy(r => r.GetValueOrDefault(sortOrder.Split(' ')[0]));
+            var column = sortOrder?.Split(' ')[0];
+            if (column != null)
+                rows = rows.OrderBy(r => r.GetValueOrDefault(column));
             return new Cursor(rows.ToList());
         }
 
