@@ -113,9 +113,8 @@ namespace VelveDor
         }
         public async Task<List<Store>> GetStoresAsync()
         {
-             // Blocks on Result, so the caller's thread waits for the whole load despite the async
-             // signature.
-             return  Task.Factory.StartNew(()=>{ var r = GetStores();   return r;} ).Result;
+             // Awaits the load on a pool thread, so the caller's thread is free while it runs.
+             return await Task.Factory.StartNew(()=>{ var r = GetStores();   return r;} );
            
         } 
     }

@@ -27,7 +27,7 @@ namespace VelveDor
         Button btnClearSearch;
         Button btnPasteTelephone;
         ArrayAdapter<Store> storesAdapter;
-        List<Store> _stores;
+        List<Store> _stores = new List<Store>();
         string internetString = "User=SYSDBA;Password=<db-password>;" +
                                 "Database=db-host.example:c:\\ammybase\\ammydesk.fdb;" +
                                 "Port=59000;" +
@@ -41,7 +41,7 @@ namespace VelveDor
             SetContentView(Resource.Layout.activity_main);
             AlertDialog.Builder builder1 = new AlertDialog.Builder(this);
             AlertDialog alert11 = null;
-            Task t = Task.Factory.StartNew(() =>
+            RunOnUiThread(() =>
             {
                 builder1.SetCancelable(true);
                 builder1.SetMessage("loading...");
@@ -131,6 +131,7 @@ namespace VelveDor
 
                     }
                 }
+                cursor.Close();
             }
             catch (Exception e)
             {
@@ -151,7 +152,7 @@ namespace VelveDor
 
         void TxtSearch_TextChanged(object sender, TextChangedEventArgs e)
         {
-            var filterdStores = _stores.Where(a => a.Name.Contains(txtSearch.Text.ToUpper())).ToList();
+            var filterdStores = _stores.Where(a => (a.Name ?? "").Contains(txtSearch.Text.ToUpper())).ToList();
             storesAdapter = new ArrayAdapter<Store>(this,
                Android.Resource.Layout.SimpleListItem1,
                filterdStores);

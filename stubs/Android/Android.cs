@@ -1,9 +1,11 @@
 // Stand-in for the Android device: only the Android members the app calls, behaving as a phone does.
-// Application.Activities, AlertDialog.Showing and Toast.Last are the stand-in's own, for the launcher and tests.
+// Application.Activities, AlertDialog.Showing, Toast.Last and Looper.Loop are the stand-in's own, for the launcher and tests.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using Android.Content;
 using Android.Database;
 using Android.Views;
@@ -59,6 +61,9 @@ namespace Android.App
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [Android.Runtime.GeneratedEnum] Android.Content.PM.Permission[] grantResults) { }
 
         public void Finish() => Application.Activities.Remove(this);
+
+        /// <summary>Called on the main thread, as the app does, it runs the action at once.</summary>
+        public void RunOnUiThread(Action action) => action();
     }
 
     public class AlertDialog
@@ -75,7 +80,8 @@ namespace Android.App
             public Builder(Context context) { }
             public Builder SetCancelable(bool cancelable) => this;
             public Builder SetMessage(string message) { dialog.Message = message; return this; }
-            public AlertDialog Create() => dialog;
+            public AlertDialog Create() => SynchronizationContext.Current is Android.OS.Looper ? dialog
+                : throw new InvalidOperationException("Can't create handler inside thread that has not called Looper.prepare()");
         }
     }
 }
@@ -159,6 +165,7 @@ namespace Android.Content
             public bool MoveToLast() => (position = rows.Count - 1) >= 0;
             public int GetColumnIndex(string columnName) => columns.FindIndex(c => c.Equals(columnName, StringComparison.OrdinalIgnoreCase));
             public string GetString(int columnIndex) => rows[position].GetValueOrDefault(columns[columnIndex])?.ToString();
+            public void Close() => rows.Clear();
         }
     }
 }
@@ -175,6 +182,7 @@ namespace Android.Database
         bool MoveToLast();
         int GetColumnIndex(string columnName);
         string GetString(int columnIndex);
+        void Close();
     }
 }
 
@@ -192,6 +200,28 @@ namespace Android.Net
 namespace Android.OS
 {
     public class Bundle { }
+
+    /// <summary>
+    /// The main thread's queue: dialogs are made only on a thread that prepared it, and awaits in the app come back
+    /// to it. Loop runs it until the app is idle: no async handler unfinished and nothing queued.
+    /// </summary>
+    public class Looper : SynchronizationContext
+    {
+        static readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+        static int busy;
+
+        public static void Prepare() => SetSynchronizationContext(new Looper());
+
+        public static void Loop()
+        {
+            while (busy > 0 || queue.Count > 0)
+                queue.Take()();
+        }
+
+        public override void Post(SendOrPostCallback d, object state) => queue.Add(() => d(state));
+        public override void OperationStarted() => Interlocked.Increment(ref busy);
+        public override void OperationCompleted() => Interlocked.Decrement(ref busy);
+    }
 }
 
 namespace Android.Runtime

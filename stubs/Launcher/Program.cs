@@ -6,12 +6,14 @@ using System.Linq;
 using System.Reflection;
 using Android.App;
 using Android.Content;
+using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Xamarin.Essentials;
 
 var ids = typeof(VelveDor.Resource.Id).GetFields().ToDictionary(f => (int)f.GetValue(null), f => f.Name);
 Phone.Start(args.Where((arg, i) => i % 2 == 1).ToArray());
+Looper.Loop();
 Print();
 string line;
 while (Application.Activities.Count > 0 && (line = Console.ReadLine()) != null && line != "quit")
@@ -31,6 +33,7 @@ while (Application.Activities.Count > 0 && (line = Console.ReadLine()) != null &
             case "back": screen.Finish(); break;
             default: Console.WriteLine("unknown command: " + line); break;
         }
+        Looper.Loop();
     }
     catch (Exception e)
     {
@@ -72,7 +75,10 @@ void Show(View view)
 /// <summary>What the phone does to start the app.</summary>
 public static class Phone
 {
-    /// <summary>Starts the MainLauncher activity with these numbers in the call log, the newest last.</summary>
+    /// <summary>
+    /// Starts the MainLauncher activity on this thread, the main one, with these numbers in the call log, the newest
+    /// last. Looper.Loop then runs the app until it is idle.
+    /// </summary>
     public static void Start(params string[] calls)
     {
         var log = Android.Net.Uri.Parse("content://call_log/calls");
@@ -84,6 +90,7 @@ public static class Phone
             call.Put("date", i);
             Application.Context.ContentResolver.Insert(log, call);
         }
+        Looper.Prepare();
         var main = typeof(VelveDor.Resource).Assembly.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
         Application.Context.StartActivity(new Intent(Application.Context, main));
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Android.App;
+using Android.OS;
 using Android.Widget;
 using VelveDor.Models;
 using Xunit;
@@ -20,11 +21,15 @@ namespace VelveDor.Tests
         [Fact]
         public void Start_ListsTheActiveShopsWithTheirActiveMachinesAndNotes()
         {
-            var list = Stores(Device.Start());
+            Phone.Start();
+            Assert.Equal("loading...", AlertDialog.Showing?.Message);
+            Looper.Loop();
+            Assert.Null(AlertDialog.Showing);
+            var list = Stores(Device.Screen);
 
-            Assert.Equal(new[] { Alpha, Beta }, Device.Rows(list).OrderBy(r => r));
+            Assert.Equal(new[] { "", Alpha, Beta }, Device.Rows(list).OrderBy(r => r));
             var stores = Enumerable.Range(0, list.Adapter.Count).Select(((ArrayAdapter<Store>)list.Adapter).GetItem).OrderBy(s => s.ID).ToList();
-            Assert.Equal(new[] { "bakery", null }, stores.Select(s => s.Tags));
+            Assert.Equal(new[] { "bakery", null, null }, stores.Select(s => s.Tags));
             var pc1 = Assert.Single(stores[0].Remotes, r => r.Name == "PC1");
             Assert.Equal(("111", "222", "333", "secret", 1), (pc1.AmmyyID, pc1.AnydeskID, pc1.TeamviewerID, pc1.AmmyyPassword, pc1.StoreID));
             Assert.Equal(new[] { "PC1", "PC2" }, stores[0].Remotes.Select(r => r.Name).OrderBy(n => n));
@@ -44,7 +49,10 @@ namespace VelveDor.Tests
         [Fact]
         public void Search_NarrowsToTheShopsHoldingTheUpperCasedText()
         {
-            var main = Device.Start();
+            Phone.Start();
+            Search(Device.Screen).Text = "beta";
+            Looper.Loop();
+            var main = Device.Screen;
 
             Search(main).Text = "beta";
             Assert.Equal(new[] { Beta }, Device.Rows(Stores(main)));
@@ -61,7 +69,7 @@ namespace VelveDor.Tests
             main.FindViewById<Button>(Resource.Id.btnClearSearch).PerformClick();
 
             Assert.Equal("", Search(main).Text);
-            Assert.Equal(2, Stores(main).Adapter.Count);
+            Assert.Equal(3, Stores(main).Adapter.Count);
         }
 
         [Fact]
@@ -81,7 +89,7 @@ namespace VelveDor.Tests
             var main = Device.Start();
             main.FindViewById<Button>(Resource.Id.btnPasteTelephone).PerformClick();
             Assert.Equal("", Search(main).Text);
-            Assert.Equal(2, Stores(main).Adapter.Count);
+            Assert.Equal(3, Stores(main).Adapter.Count);
 
             main = Device.Start("+302102222222");
             main.FindViewById<Button>(Resource.Id.btnPasteTelephone).PerformClick();

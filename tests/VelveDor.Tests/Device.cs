@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using Android.App;
+using Android.OS;
 using Android.Widget;
 using FirebirdSql.Data.FirebirdClient;
 using Xamarin.Essentials;
@@ -11,7 +12,8 @@ using Xamarin.Essentials;
 namespace VelveDor.Tests
 {
     /// <summary>
-    /// The stand-in phone with the app on it, and the firm's database holding two active shops and an inactive one.
+    /// The stand-in phone with the app on it, and the firm's database holding three active shops, one with no name
+    /// or phone, and an inactive one.
     /// </summary>
     static class Device
     {
@@ -28,6 +30,7 @@ namespace VelveDor.Tests
             Exec(connection, store, 1, "ALPHA MARKET", "2101111111", "bakery", true);
             Exec(connection, store, 2, "BETA SHOP", "2102222222", null, true);
             Exec(connection, store, 3, "GAMMA OLD", "2103333333", "closed", false);
+            Exec(connection, store, 4, null, null, null, true);
             var remote = "INSERT INTO ridb (ID, NAME, AMMYID, ADID, TVID, AMPASS, KAT_ID, ISACTIVE) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)";
             Exec(connection, remote, 1, "PC1", "111", "222", "333", "secret", 1, true);
             Exec(connection, remote, 2, "PC2", null, "444", null, null, 1, true);
@@ -59,6 +62,7 @@ namespace VelveDor.Tests
         public static Activity Start(params string[] numbers)
         {
             Phone.Start(numbers);
+            Looper.Loop();
             return Screen;
         }
 
