@@ -39,14 +39,14 @@ namespace VelveDor
             Xamarin.Essentials.Platform.Init(this, savedInstanceState);
             // Set our view from the "main" layout resource
             SetContentView(Resource.Layout.activity_main);
-            AlertDialog.Builder builder1 = new AlertDialog.Builder(this);
-            AlertDialog alert11 = null;
+            AlertDialog.Builder builder = new AlertDialog.Builder(this);
+            AlertDialog loadingDialog = null;
             RunOnUiThread(() =>
             {
-                builder1.SetCancelable(true);
-                builder1.SetMessage("loading...");
-                alert11 = builder1.Create();
-                alert11.Show();
+                builder.SetCancelable(true);
+                builder.SetMessage("loading...");
+                loadingDialog = builder.Create();
+                loadingDialog.Show();
             });
 
             #region Views
@@ -81,7 +81,7 @@ namespace VelveDor
                 _stores);
 
             listView.Adapter = storesAdapter;
-            alert11?.Hide();
+            loadingDialog?.Hide();
 
             if (!ActivityCompat.ShouldShowRequestPermissionRationale(this, Android.Manifest.Permission.ReadCallLog))
             {
