@@ -152,10 +152,10 @@ namespace VelveDor
 
         void TxtSearch_TextChanged(object sender, TextChangedEventArgs e)
         {
-            var filterdStores = _stores.Where(a => (a.Name ?? "").Contains(txtSearch.Text.ToUpper())).ToList();
+            var filteredStores = _stores.Where(a => (a.Name ?? "").Contains(txtSearch.Text.ToUpper())).ToList();
             storesAdapter = new ArrayAdapter<Store>(this,
                Android.Resource.Layout.SimpleListItem1,
-               filterdStores);
+               filteredStores);
             listView.Adapter = storesAdapter;
         }
         
