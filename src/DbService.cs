@@ -114,7 +114,7 @@ namespace VelveDor
         public async Task<List<Store>> GetStoresAsync()
         {
              // Awaits the load on a pool thread, so the caller's thread is free while it runs.
-             return await Task.Factory.StartNew(()=>{ var r = GetStores();   return r;} );
+             return await Task.Factory.StartNew(GetStores);
            
         } 
     }
