@@ -133,7 +133,7 @@ namespace VelveDor
                 }
                 cursor.Close();
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
             }
